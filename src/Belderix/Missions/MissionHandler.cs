@@ -3,7 +3,6 @@ using UnityEngine;
 using Belderix;
 using Belderix.Achievements;
 using UnityEngine.UI;
-using Belderix.Constant;
 
 namespace Belderix.Missions
 {

@@ -1,0 +1,9 @@
+namespace Belderix.Enum
+{
+    public enum GraphicsSettings
+    {
+        Low,
+        Medium,
+        High
+    }
+}

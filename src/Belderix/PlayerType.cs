@@ -1,0 +1,7 @@
+namespace Belderix
+{
+    public enum PlayerType
+    {
+        Soldier
+    }
+}
