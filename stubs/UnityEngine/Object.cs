@@ -171,6 +171,14 @@ namespace UnityEngine
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
+        /// <summary>The first active object with that tag, or null.</summary>
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Engine.Objects())
+                if (go.tag == tag && go.activeInHierarchy) return go;
+            return null;
+        }
+
         /// <summary>The active object of that name, or null.</summary>
         public static GameObject Find(string name)
         {
