@@ -167,8 +167,14 @@ namespace Example
 
         static void Shoot(string name, float damage, TextWriter output)
         {
-            GameObject go = Find(name, output);
-            if (go == null) return;
+            // Of several with that name (copies of one template), the player aims at one still standing.
+            GameObject go = null;
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                Health health = t.GetComponent<Health>();
+                if (t.name == name && (go == null || health != null && health.health >= 1 && go.GetComponent<Health>()?.health < 1)) go = t.gameObject;
+            }
+            if (go == null) { output.WriteLine("nothing active is named " + name); return; }
             Hitmark hitmark = go.GetComponentInChildren<Hitmark>();
             ObjectHealth objectHealth = go.GetComponent<ObjectHealth>();
             if (hitmark != null) Act(() => hitmark.ApplyDamage(damage));
