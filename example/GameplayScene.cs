@@ -39,6 +39,7 @@ namespace Example
             hitEffectTemplate = Obj("HitEffect", templates);
             GameObject pickUp = Obj("PickUp", templates);
             pickUpTemplate = pickUp.AddComponent<PickUpItem>();
+            Label("PickUpText", pickUp.transform, "Dropped items");
             Box(pickUp, new Vector3(1.5f, 2, 1.5f), new Vector3(0, 1, 0), true);
             enemyTemplate = Enemy("Enemy", templates, Vector3.zero, null);
 
@@ -266,7 +267,7 @@ namespace Example
             return message;
         }
 
-        static MessageBox PopUp(string name, Transform parent)
+        static MessageBox PopUp(string name, Transform parent, bool withButtons = true)
         {
             GameObject box = UI(name, parent, false);
             MessageBox messageBox = box.AddComponent<MessageBox>();
@@ -276,13 +277,15 @@ namespace Example
             messageBox.displayImage = Picture(name + "Image", panel);
             messageBox.positiveButton = Btn(name + "Yes", panel, "Yes");
             messageBox.negativeButton = Btn(name + "No", panel, "No");
+            messageBox.positiveButton.gameObject.SetActive(withButtons);
+            messageBox.negativeButton.gameObject.SetActive(withButtons);
             return messageBox;
         }
 
         static void Dialogs(Transform canvas)
         {
             Dialog dialog = UI("Dialog", canvas).AddComponent<Dialog>();
-            Set(dialog, "smallPopUp", PopUp("Hint", dialog.transform));
+            Set(dialog, "smallPopUp", PopUp("Hint", dialog.transform, false));
             Set(dialog, "largePopUp", PopUp("PopUp", dialog.transform));
             Set(dialog, "missionCall", PopUp("MissionCall", dialog.transform));
         }

@@ -137,7 +137,9 @@ namespace Example
                 Set(detail, "xpText", Label(cardName + "Xp", card.transform));
                 Set(detail, "enemyText", Label(cardName + "Enemies", card.transform));
                 Set(detail, "timeText", Label(cardName + "Time", card.transform));
-                Set(detail, "lockImage", Picture(cardName + "Lock", card.transform, Game.Art("Lock")));
+                Image lockImage = Picture(cardName + "Lock", card.transform, Game.Art("Lock"));
+                Label(cardName + "LockText", lockImage.transform, "Locked");
+                Set(detail, "lockImage", lockImage);
                 Set(detail, "fillSpeed", 2f);
             }
             list.SetActive(active);
