@@ -190,7 +190,7 @@ namespace Example
             {
                 Vector3 p = text.transform.position;
                 if (Math.Abs(p.x) > UnityEngine.Screen.width / 2 || Math.Abs(p.y) > UnityEngine.Screen.height / 2) continue;
-                if (text.text.Length > 0) output.WriteLine(text.name + ": " + text.text);
+                if (!string.IsNullOrEmpty(text.text)) output.WriteLine(text.name + ": " + text.text);
             }
         }
     }

@@ -41,6 +41,10 @@ namespace Belderix.Inventory
             {
                 details.picked = true;
                 details.amount += (int)amount;
+                if (details.inventoryItem)
+                {
+                    details.inventoryItem.UpdateDetail();
+                }
             }
         }
 

@@ -121,12 +121,13 @@ namespace Belderix.Inventory
             {
                 Generic.Instance.Cash = -itemDetail.priceInCash;
                 InventorySystem.Instance.UpdateTotalCash();
+                // Owned before the purchase event, so its refreshes see the item as bought.
+                itemDetail.Purchased();
                 // The purchase event carries pickAmount, not amount.
                 InventorySystem.Instance.OnInventoryPurchase(
                     itemDetail.type,
                     itemDetail.pickAmount
                     );
-                itemDetail.Purchased();
             }
         }
         public void BuyCashButton(bool isActive)

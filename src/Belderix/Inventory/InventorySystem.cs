@@ -428,6 +428,7 @@ namespace Belderix.Inventory
             // CheckPurchased reads inventoryDetail, so it must run after inventoryDetail is
             // assigned above.
             CheckPurchased();
+            CreateVehicleInventory();
             UpdateTotalCash();
         }
 
