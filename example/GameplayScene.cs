@@ -458,7 +458,7 @@ namespace Example
             GameObject go = Obj(name);
             MissionHandler handler = go.AddComponent<MissionHandler>();
             Set(handler, "indicator", indicator);
-            Set(handler, "playerStartTransform", Point(name + "Start", go.transform, 0, 0, 0));
+            Set(handler, "playerStartTransform", Point(name + "Start", go.transform, 0, 0, -2));
             return handler;
         }
 

@@ -38,6 +38,7 @@ namespace Tests
                 Assert.Equal(21, GameController.Instance.missionNo);
                 Assert.NotNull(GameObject.Find("Sniper1Handler"));
                 Assert.Null(GameObject.Find("Mission1Handler"));
+                Assert.Equal(GameObject.Find("Sniper1HandlerStart").transform.position, GameObject.Find("Player").transform.position);
                 Assert.NotNull(GameObject.Find("DemoCamera"));
                 Assert.Null(play.Text("StartTitle"));
                 play.Do("wait 5");
