@@ -13,20 +13,13 @@ namespace Tests
     {
         static void Begin(Play play, string mission, string gun)
         {
-            PlayerPrefs.SetInt(gun + "Purchased", 1);
-            PlayerPrefs.SetInt("UnlockedMission", 3);
-            play.Restart();
+            play.Resume((gun + "Purchased", 1), ("UnlockedMission", 3));
             play.StartMission(mission);
         }
 
         static Vector3 At(string name)
         {
             return GameObject.Find(name).transform.position;
-        }
-
-        static float Distance(string a, string b)
-        {
-            return Vector3.Distance(At(a), At(b));
         }
 
         static TDKAI_Brain Enemy()
@@ -41,14 +34,14 @@ namespace Tests
             {
                 play.StartMission("Mission1");
                 play.Do("wait 11");
-                Assert.True(Distance("Enemy(Clone)", "M1Points1") < 0.3f);
+                Assert.True(Play.Distance("Enemy(Clone)", "M1Points1") < 0.3f);
                 play.Do("wait 3.5");
-                Assert.True(Distance("Enemy(Clone)", "M1Points1") < 0.3f);
+                Assert.True(Play.Distance("Enemy(Clone)", "M1Points1") < 0.3f);
                 play.Do("wait 5");
-                Assert.True(Distance("Enemy(Clone)", "M1Points2") < 0.3f);
+                Assert.True(Play.Distance("Enemy(Clone)", "M1Points2") < 0.3f);
                 play.Do("wait 5");
                 Assert.Equal("M1Points0", Enemy().waypoint.name);
-                Assert.True(Distance("Enemy(Clone)", "M1Points2") > 1);
+                Assert.True(Play.Distance("Enemy(Clone)", "M1Points2") > 1);
             }
         }
 
@@ -65,7 +58,7 @@ namespace Tests
                 Assert.Equal(7f, agent.speed);
                 play.Do("wait 15");
                 Assert.Equal(10f, agent.stoppingDistance);
-                Assert.InRange(Distance("Enemy(Clone)", "Player"), 9.7f, 10.3f);
+                Assert.InRange(Play.Distance("Enemy(Clone)", "Player"), 9.7f, 10.3f);
                 Vector3 toPlayer = (At("Player") - At("Enemy(Clone)")).normalized;
                 Assert.True(Vector3.Dot(Enemy().Player.forward, toPlayer) > 0.95f);
                 Assert.Equal("0 / 2", play.Text("Kills"));
@@ -112,7 +105,7 @@ namespace Tests
                 string time = play.Text("TimerText");
                 play.Do("wait 1");
                 Assert.NotEqual(time, play.Text("TimerText"));
-                float far = Distance("Hostage", "HostageSafePoint");
+                float far = Play.Distance("Hostage", "HostageSafePoint");
                 play.Do("walk Hostage");
                 Assert.Equal("Rescue", play.Text("MessageTitle"));
                 Assert.Equal(1, PlayerPrefs.GetInt("AchievementRescueMission"));
@@ -120,7 +113,7 @@ namespace Tests
                 play.Do("wait 1.5", "walk Hostage");
                 Assert.Equal(1, PlayerPrefs.GetInt("AchievementRescueMission"));
                 Assert.True(Play.Find<Animator>("Hostage").GetBool("Run"));
-                Assert.True(Distance("Hostage", "HostageSafePoint") < far - 1);
+                Assert.True(Play.Distance("Hostage", "HostageSafePoint") < far - 1);
                 Assert.Equal("Mission Complete", play.Text("CompleteHeading"));
                 Assert.Empty(Engine.Errors);
             }
@@ -149,20 +142,20 @@ namespace Tests
                 Assert.Equal(1f, anim.GetFloat("Horizontal"));
                 Assert.False(anim.GetBool("Crouch"));
                 play.Do("wait 4", "click StartButton");
-                Assert.True(Distance("Friend", "FriendRoute0") < 0.3f);
+                Assert.True(Play.Distance("Friend", "FriendRoute0") < 0.3f);
                 Assert.Equal(0f, anim.GetFloat("Horizontal"));
                 Assert.False(anim.GetBool("Cover"));
                 play.Do("click RightShoulder", "shoot Enemy(Clone) 100", "walk Indicator", "wait 1");
                 Assert.Equal(2f, anim.GetFloat("Horizontal"));
                 play.Do("wait 5");
-                Assert.True(Distance("Friend", "FriendRoute1") < 0.3f);
+                Assert.True(Play.Distance("Friend", "FriendRoute1") < 0.3f);
                 Assert.True(anim.GetBool("Cover"));
                 Assert.Equal(0f, anim.GetFloat("Horizontal"));
                 play.Do("shoot Enemy(Clone) 100", "wait 1");
                 Assert.Equal(1f, anim.GetFloat("Horizontal"));
                 Assert.True(anim.GetBool("Crouch"));
                 play.Do("wait 6");
-                Assert.True(Distance("Friend", "FriendRoute2") < 0.3f);
+                Assert.True(Play.Distance("Friend", "FriendRoute2") < 0.3f);
                 Assert.True(anim.GetBool("Crouch"));
                 Assert.False(anim.GetBool("Cover"));
             }
@@ -197,12 +190,12 @@ namespace Tests
                 Assert.Equal("Well Done", play.Text("MessageTitle"));
                 NavMeshAgent agent = Play.Find<NavMeshAgent>("RescueVehicle");
                 NavMeshObstacle obstacle = Play.Find<NavMeshObstacle>("RescueVehicle");
-                Assert.True(Distance("RescueVehicle", "VehicleStart") < 0.1f);
+                Assert.True(Play.Distance("RescueVehicle", "VehicleStart") < 0.1f);
                 play.Do("wait 2");
                 Assert.True(agent.enabled && !obstacle.enabled);
                 Assert.Null(play.Text("VehicleMarkerText"));
                 play.Do("wait 2.8");
-                Assert.True(Distance("RescueVehicle", "VehicleStop") < 1.1f);
+                Assert.True(Play.Distance("RescueVehicle", "VehicleStop") < 1.1f);
                 Assert.True(!agent.enabled && obstacle.enabled);
                 Assert.Equal("Your ride", play.Text("VehicleMarkerText"));
                 play.Do("walk RescueVehicle");
@@ -222,7 +215,7 @@ namespace Tests
             {
                 Begin(play, "Mission2", "AK47");
                 play.Do("wait 1");
-                Assert.True(Distance("Van", "VanStop") < 0.6f);
+                Assert.True(Play.Distance("Van", "VanStop") < 0.6f);
                 Assert.False(Play.Find<NavMeshAgent>("Van").enabled);
                 Assert.Null(GameObject.Find("Attacker1"));
                 Assert.Null(GameObject.Find("Attacker2"));
@@ -244,7 +237,7 @@ namespace Tests
             {
                 Begin(play, "Mission2", "AK47");
                 play.Do("shoot Enemy(Clone) 100", "shoot Enemy(Clone) 100", "wait 6");
-                Assert.True(Distance("Heli", "HeliPoint") < 1);
+                Assert.True(Play.Distance("Heli", "HeliPoint") < 1);
                 Assert.Equal(-2.25f, GameObject.Find("HeliDoors").transform.localPosition.z, 2);
                 Health health = Play.Find<Health>("Player");
                 Dictionary<GameObject, Vector3> bullets = new Dictionary<GameObject, Vector3>();
@@ -252,7 +245,7 @@ namespace Tests
                 for (int frame = 0; frame < 90; frame++)
                 {
                     foreach (Transform b in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == "Bullet(Clone)"))
-                        if (bullets.ContainsKey(b.gameObject) || Distance("Heli", "HeliGunner") + 3 > Vector3.Distance(b.position, At("Heli")))
+                        if (bullets.ContainsKey(b.gameObject) || Play.Distance("Heli", "HeliGunner") + 3 > Vector3.Distance(b.position, At("Heli")))
                             bullets[b.gameObject] = b.position;
                     float before = health.health;
                     Engine.RunFrames(1);

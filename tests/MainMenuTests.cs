@@ -20,12 +20,6 @@ namespace Tests
             return Play.Find<Image>(card + "Selector").sprite.name;
         }
 
-        static void Unlock(Play play, int mission)
-        {
-            PlayerPrefs.SetInt("UnlockedMission", mission);
-            play.Restart();
-        }
-
         [Fact]
         public void MissionListShowsCardsLocksLaterOnesAndKeepsProgressAfterRestart()
         {
@@ -104,7 +98,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                Unlock(play, no);
+                play.Resume(("UnlockedMission", no));
                 play.Do("click " + card);
                 Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
                 Assert.Equal(price, play.Text("OfferBuyText"));
@@ -143,7 +137,7 @@ namespace Tests
                 Assert.True(Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Famas).purchased);
                 Assert.Null(play.Text("ClaimName"));
 
-                Unlock(play, 2);
+                play.Resume(("UnlockedMission", 2));
                 Assert.Equal("RPG", play.Text("ClaimName"));
             }
         }
@@ -194,7 +188,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                Unlock(play, 3);
+                play.Resume(("UnlockedMission", 3));
                 play.Do("click SniperTab");
                 Assert.Equal(GameType.Sniper, Generic.Instance.gameData.gameType);
                 Assert.Null(play.Text("Sniper1LockText"));

@@ -11,8 +11,7 @@ namespace Tests
         static Play Begin(string card, params string[] saved)
         {
             Play play = new Play();
-            foreach (string key in saved) PlayerPrefs.SetInt(key, key == "UnlockedMission" ? 3 : 1);
-            play.Restart();
+            play.Resume(saved.Select(key => (key, key == "UnlockedMission" ? 3 : 1)).ToArray());
             if (card != null) play.StartMission(card);
             return play;
         }
@@ -22,11 +21,6 @@ namespace Tests
             Play play = Begin("Mission1", "SniperTutorial");
             play.Do("shoot Enemy(Clone) 100", "wait 1", "shoot Enemy(Clone) 100", "wait 17");
             return play;
-        }
-
-        static float Distance(string a, string b)
-        {
-            return Vector3.Distance(GameObject.Find(a).transform.position, GameObject.Find(b).transform.position);
         }
 
         [Fact]
@@ -93,9 +87,9 @@ namespace Tests
                 play.Do("shoot Enemy(Clone) 100");
                 Assert.Equal("2 / 2", play.Text("Kills"));
                 Assert.Equal("Well Done", play.Text("MessageTitle"));
-                Assert.True(Distance("RescueVehicle", "VehicleStart") < 1);
+                Assert.True(Play.Distance("RescueVehicle", "VehicleStart") < 1);
                 play.Do("wait 6");
-                Assert.True(Distance("RescueVehicle", "VehicleStop") < 2);
+                Assert.True(Play.Distance("RescueVehicle", "VehicleStop") < 2);
                 Assert.Equal("Your ride", play.Text("VehicleMarkerText"));
                 play.Do("wait 3.5");
                 Assert.Null(play.Text("CompleteHeading"));
@@ -129,7 +123,7 @@ namespace Tests
                 if (planted) Play.Find<GamePlayUI>("Canvas").StopTimer();
                 play.Do("wait 9");
                 Assert.NotEqual("Well Done", play.Text("MessageTitle"));
-                Assert.True(Distance("RescueVehicle", "VehicleStart") > 1);
+                Assert.True(Play.Distance("RescueVehicle", "VehicleStart") > 1);
                 play.Do("wait 25");
                 Assert.Equal(planted ? "Mission Complete" : null, play.Text("CompleteHeading"));
                 Assert.Equal(planted ? null : "Mission Failed", play.Text("FailHeading"));

@@ -9,13 +9,6 @@ namespace Tests
 {
     public class OtherTests
     {
-        static void OwnMissionThree(Play play)
-        {
-            PlayerPrefs.SetInt("M4Purchased", 1);
-            PlayerPrefs.SetInt("UnlockedMission", 3);
-            play.Restart();
-        }
-
         [Fact]
         public void CoverTakenAtAWallLeftOnMovingFullUnderHighWallAndSetByTrigger()
         {
@@ -253,7 +246,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                OwnMissionThree(play);
+                play.Resume(("M4Purchased", 1), ("UnlockedMission", 3));
                 GameData data = Generic.Instance.gameData;
                 data.IsMusicOn = false;
                 data.MusicVolume = 0.3f;
@@ -297,7 +290,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                OwnMissionThree(play);
+                play.Resume(("M4Purchased", 1), ("UnlockedMission", 3));
                 play.StartMission("Mission3");
                 Assert.Equal(7, PlayerPrefs.GetInt("AchievementWeaponPick"));
                 play.Do("shoot Enemy(Clone) 100", "walk Hostage", "wait 10");

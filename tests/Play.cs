@@ -23,6 +23,13 @@ namespace Tests
         /// <summary>Quits and starts again: progress stays in the prefs file.</summary>
         public void Restart() { Game.Start(Prefs); }
 
+        /// <summary>Saves progress as earlier play would have left it, then restarts.</summary>
+        public void Resume(params (string key, int value)[] saved)
+        {
+            foreach (var entry in saved) PlayerPrefs.SetInt(entry.key, entry.value);
+            Restart();
+        }
+
         /// <summary>Runs the commands; returns what they printed.</summary>
         public string Do(params string[] commands)
         {
@@ -39,6 +46,11 @@ namespace Tests
         {
             string line = Screen().Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l.StartsWith(name + ": "));
             return line?.Substring(name.Length + 2);
+        }
+
+        public static float Distance(string a, string b)
+        {
+            return Vector3.Distance(GameObject.Find(a).transform.position, GameObject.Find(b).transform.position);
         }
 
         public static T Find<T>(string name) where T : Component
