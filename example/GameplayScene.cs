@@ -19,7 +19,7 @@ namespace Example
     /// <summary>
     /// The scene "Gameplay" as loading it would make it: the game controller, the player and its
     /// camera, the HUD and panels, the enemy templates, and a mission handler for assault missions
-    /// 1 to 3 and sniper mission 1 with their actors.
+    /// 1 to 3 and sniper mission 1 with their actors; their waves cover every wave type.
     /// </summary>
     public static class GameplayScene
     {
@@ -599,6 +599,9 @@ namespace Example
             Wave(handler, MissionHandler.WaveType.BombDefuse, 10, null, null, guard);
             Wave(handler, MissionHandler.WaveType.Sniper, 15, null, null, sniper);
             Wave(handler, MissionHandler.WaveType.RPG, 20, null, null, rocket);
+            // The escape: the rescue vehicle comes as this last wave starts, and getting in ends the mission.
+            Wave(handler, MissionHandler.WaveType.Escape, 25, null);
+            Set(handler, "OnLastWaveRescue", true);
             handler.gameObject.SetActive(false);
             return handler;
         }

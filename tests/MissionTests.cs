@@ -136,7 +136,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SniperMissionOneWavesBringTheDefuseBoxTheSniperAndTheRocketThenTheRescue()
+        public void SniperMissionOneWavesBringTheDefuseBoxTheSniperTheRocketThenTheEscape()
         {
             using (Play play = Begin("Sniper1", "AWPPurchased"))
             {
@@ -149,11 +149,12 @@ namespace Tests
                 Assert.Equal("Rocket", play.Text("MessageTitle"));
                 play.Do("shoot RpgEnemy 100", "wait 1");
                 Assert.Equal("3 / 3", play.Text("Kills"));
-                Assert.Equal("Well Done", play.Text("MessageTitle"));
                 Assert.Equal(1, PlayerPrefs.GetInt("AssualtTutorial"));
                 play.Do("wait 6");
                 Assert.Equal("Your ride", play.Text("VehicleMarkerText"));
                 play.Do("wait 6");
+                Assert.Null(play.Text("CompleteHeading"));
+                play.Do("walk RescueVehicle", "click GenericButton", "wait 1.1");
                 Assert.Equal("Mission Complete", play.Text("CompleteHeading"));
                 Assert.Equal(2, PlayerPrefs.GetInt("SniperMission"));
                 Assert.Equal(1, PlayerPrefs.GetInt("UnlockedMission", 1));
