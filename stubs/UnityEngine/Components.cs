@@ -45,7 +45,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
         /// <summary>A trigger stays set until a state would consume it; none does here.</summary>
         public void SetTrigger(string name) { parameters[name] = true; }
 
@@ -71,9 +70,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool mute;
-        public bool loop;
         public void Play() { }
-        public void Stop() { }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
@@ -89,13 +86,11 @@ namespace UnityEngine
         public static float time { get { return (float)Engine.time; } }
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get { return Engine.frameCount; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message)
         {
             Engine.Errors.Add(Convert.ToString(message));
@@ -143,8 +138,6 @@ namespace UnityEngine
             if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(values));
         }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteAll() { values.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -181,7 +174,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public bool hit;
     }
 
     /// <summary>The walkable area ("Walkable", area 0) is everywhere; no other area exists.</summary>
@@ -193,7 +185,6 @@ namespace UnityEngine.AI
             hit = new NavMeshHit();
             if ((areaMask & 1) == 0) return false;
             hit.position = sourcePosition;
-            hit.hit = true;
             return true;
         }
     }
@@ -216,7 +207,6 @@ namespace UnityEngine.AI
         public bool hasPath { get { return m_HasPath; } }
         public float remainingDistance { get { return m_Remaining; } }
         public Vector3 velocity { get { return m_Velocity; } }
-        public Vector3 destination { get { return m_Destination; } }
 
         public bool SetDestination(Vector3 target)
         {

@@ -29,7 +29,6 @@ namespace UnityEngine
         static string pendingScene;
         static long phase;
         internal static double time;
-        internal static int frameCount;
 
         // ---------------- host entry ----------------
 
@@ -40,7 +39,7 @@ namespace UnityEngine
                 if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); contacts.Clear();
             pendingScene = null; loadingObjects = null; suspend = 0;
-            time = 0; frameCount = 0; Time.timeScale = 1; Time.deltaTime = 0;
+            time = 0; Time.timeScale = 1; Time.deltaTime = 0;
             Errors.Clear();
             // A new process starts with no static event handlers.
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
@@ -177,7 +176,6 @@ namespace UnityEngine
 
         static void Step()
         {
-            frameCount++;
             LoadPending();
             Time.deltaTime = FrameTime * Time.timeScale;
             time += FrameTime * (double)Time.timeScale;
