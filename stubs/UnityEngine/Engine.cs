@@ -40,6 +40,7 @@ namespace UnityEngine
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); contacts.Clear();
             pendingScene = null; loadingObjects = null; suspend = 0;
             time = 0; Time.timeScale = 1; Time.deltaTime = 0;
+            Random.Reset();
             Errors.Clear();
             // A new process starts with no static event handlers.
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())

@@ -264,7 +264,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random generator = new System.Random();
+        static System.Random generator = new System.Random(0);
+        /// <summary>Each game starts from the same seed, so a run can be repeated.</summary>
+        internal static void Reset() { generator = new System.Random(0); }
         public static float value { get { return (float)generator.NextDouble(); } }
         public static float Range(float min, float max) { return min + (max - min) * value; }
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
