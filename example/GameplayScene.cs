@@ -249,13 +249,6 @@ namespace Example
             return panel;
         }
 
-        static Transform FindIn(GameObject root, string name)
-        {
-            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
-                if (t.name == name) return t;
-            return null;
-        }
-
         static StartMessage StartPanel(Transform canvas)
         {
             GameObject panel = UI("StartPanel", canvas, false);

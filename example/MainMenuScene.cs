@@ -110,7 +110,7 @@ namespace Example
             string[] names = { "DetailTitle", "DetailText", "DetailNo", "DetailCash", "DetailXp", "DetailEnemies", "DetailGun", "DetailTime" };
             for (int i = 0; i < texts.Length; i++)
             {
-                Transform existing = FindChild(detailBox.transform, names[i]);
+                Transform existing = FindIn(detailBox, names[i]);
                 Set(selection, texts[i], existing != null ? existing.GetComponent<Text>() : Label(names[i], detailBox.transform));
             }
             Set(selection, "playButton", DetailButton(detailBox, "DetailPlay", "Play", () => MissionSelection.Instance.OnMissionClick()));
@@ -146,17 +146,10 @@ namespace Example
             return list;
         }
 
-        static Transform FindChild(Transform parent, string name)
-        {
-            for (int i = 0; i < parent.childCount; i++)
-                if (parent.GetChild(i).name == name) return parent.GetChild(i);
-            return null;
-        }
-
         /// <summary>The detail box is shared by both lists; its buttons are made once.</summary>
         static Button DetailButton(GameObject box, string name, string label, Action onClick)
         {
-            Transform existing = FindChild(box.transform, name);
+            Transform existing = FindIn(box, name);
             return existing != null ? existing.GetComponent<Button>() : Btn(name, box.transform, label, onClick);
         }
 
