@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Belderix;
 using Belderix.Enum;
 using Belderix.Inventory;
@@ -73,17 +74,16 @@ namespace Example
                 Weapon(InventoryType.M4, "M4", "Accurate carbine", 120, 5000, false),
                 Weapon(InventoryType.AWP, "AWP", "Long range sniper rifle", 20, 1500, false),
                 Weapon(InventoryType.RPG, "RPG", "Rocket launcher", 4, 3000, false),
-                Item(InventoryType.Bomb, "Bomb", "Plant it on the target point", "Bomb", 1, 1, InventoryGroup.Item),
-                Item(InventoryType.DefuseKit, "Defuse Kit", "Defuses an enemy bomb", "Kit", 1, 1, InventoryGroup.Item),
-                Item(InventoryType.HealthPack, "Health Pack", "Brings you back to full health", "Packs", 1, 1, InventoryGroup.Item),
-                Item(InventoryType.Cash, "Cash", "Money for weapons and upgrades", "Cash", 0, 250, InventoryGroup.Gift),
+                Item(InventoryType.Bomb, "Bomb", "Plant it on the target point", "Bomb", 1, 1, 300, InventoryGroup.Item),
+                Item(InventoryType.DefuseKit, "Defuse Kit", "Defuses an enemy bomb", "Kit", 1, 1, 300, InventoryGroup.Item),
+                Item(InventoryType.HealthPack, "Health Pack", "Brings you back to full health", "Packs", 1, 1, 200, InventoryGroup.Item),
+                Item(InventoryType.Cash, "Cash", "Money for weapons and upgrades", "Cash", 0, 250, 0, InventoryGroup.Gift),
             };
         }
 
         static Details Weapon(InventoryType type, string name, string text, int ammo, int price, bool isDefault)
         {
-            Details details = Item(type, name, text, "Ammo", ammo, ammo / 2, InventoryGroup.Weapon);
-            details.priceInCash = price;
+            Details details = Item(type, name, text, "Ammo", ammo, ammo / 2, price, InventoryGroup.Weapon);
             details.IsDefault = isDefault;
             details.IsUpgrade = true;
             details.inappSKU = type.ToString().ToLower() + "_pack";
@@ -92,7 +92,7 @@ namespace Example
             return details;
         }
 
-        static Details Item(InventoryType type, string name, string text, string amountTitle, int amount, int pickAmount, InventoryGroup group)
+        static Details Item(InventoryType type, string name, string text, string amountTitle, int amount, int pickAmount, int price, InventoryGroup group)
         {
             return new Details
             {
@@ -103,6 +103,7 @@ namespace Example
                 amountTitle = amountTitle,
                 amount = amount,
                 pickAmount = pickAmount,
+                priceInCash = price,
                 ivSprite = Art(type + "Icon"),
             };
         }
@@ -114,9 +115,11 @@ namespace Example
             if (words.Length == 0 || words[0].StartsWith("#")) return;
             try
             {
+                // The player's input acts in a frame's Update, after the Starts that are due.
+                if (words[0] == "click" || words[0] == "walk" || words[0] == "shoot") Engine.RunStarts();
                 switch (words[0])
                 {
-                    case "click": Click(words[1], output); break;
+                    case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1, output); break;
                     case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "walk": Walk(words[1], output); break;
                     case "shoot": Shoot(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), output); break;
@@ -124,9 +127,9 @@ namespace Example
                     default: output.WriteLine("unknown command: " + words[0] + " (click, wait, walk, shoot, screen)"); break;
                 }
             }
-            catch (IndexOutOfRangeException)
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
             {
-                output.WriteLine("usage: click NAME | wait SECONDS | walk NAME | shoot NAME DAMAGE | screen");
+                output.WriteLine("usage: click NAME [N] | wait SECONDS | walk NAME | shoot NAME DAMAGE | screen");
             }
         }
 
@@ -144,10 +147,11 @@ namespace Example
             catch (Exception e) { Engine.Errors.Add(e.ToString()); Console.WriteLine("Exception: " + e); }
         }
 
-        static void Click(string name, TextWriter output)
+        static void Click(string name, int index, TextWriter output)
         {
-            GameObject go = Find(name, output);
-            if (go == null) return;
+            // Of several with that name, the Nth in the order screen lists them.
+            GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ElementAtOrDefault(index - 1);
+            if (go == null) { output.WriteLine(index == 1 ? "nothing active is named " + name : "fewer than " + index + " active objects are named " + name); return; }
             Button button = go.GetComponent<Button>();
             if (button == null) output.WriteLine(name + " is not a button");
             else if (!button.interactable) output.WriteLine(name + " is locked");

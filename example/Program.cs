@@ -15,7 +15,7 @@ namespace Example
             int at = Array.IndexOf(args, "--prefs");
             if (at >= 0 && at + 1 < args.Length) prefs = args[at + 1];
             Game.Start(prefs);
-            Console.WriteLine("Main menu. Commands: click NAME, wait SECONDS, walk NAME, shoot NAME DAMAGE, screen");
+            Console.WriteLine("Main menu. Commands: click NAME [N], wait SECONDS, walk NAME, shoot NAME DAMAGE, screen");
             string line;
             while ((line = Console.ReadLine()) != null)
             {

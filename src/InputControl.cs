@@ -103,9 +103,10 @@ public class InputControl : MonoBehaviour
             hostage.Rescue();
         }
         MissionRescueVehicle vehicle = other.GetComponent<MissionRescueVehicle>();
-        if (vehicle)
+        if (vehicle && vehicle.IsArrived)
         {
-            // Getting in is the generic action button; removing first keeps one subscription.
+            // Getting in, once it stands at its rescue point, is the generic action button;
+            // removing first keeps one subscription.
             vehicle.ShowEscapeHint();
             GamePlayUI.onClick -= vehicle.MissionComplete;
             GamePlayUI.onClick += vehicle.MissionComplete;

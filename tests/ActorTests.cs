@@ -186,7 +186,10 @@ namespace Tests
             using (Play play = new Play())
             {
                 play.StartMission("Mission1");
-                play.Do("click RightShoulder", "shoot Enemy(Clone) 100", "walk Indicator", "shoot Enemy(Clone) 100");
+                play.Do("click RightShoulder", "walk RescueVehicle");
+                Assert.Null(play.Text("GenericButtonLabel"));
+                Assert.Null(play.Text("EscapeHint"));
+                play.Do("shoot Enemy(Clone) 100", "walk Indicator", "shoot Enemy(Clone) 100");
                 Assert.Equal("Well Done", play.Text("MessageTitle"));
                 NavMeshAgent agent = Play.Find<NavMeshAgent>("RescueVehicle");
                 NavMeshObstacle obstacle = Play.Find<NavMeshObstacle>("RescueVehicle");

@@ -84,7 +84,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TooLittleCashBuysNothing()
+        public void TooLittleCashBuysNothingAndAKitCostsItsPrice()
         {
             using (Play play = new Play())
             {
@@ -94,6 +94,10 @@ namespace Tests
                 Assert.Equal("1000", play.Text("TotalCash"));
                 Assert.Equal(0, PlayerPrefs.GetInt("M4Purchased", 0));
                 Assert.NotNull(GameObject.Find("BuyButton"));
+                play.Do("click HealthPack", "click BuyButton");
+                Assert.Equal("Cash :200", play.Text("BuyCashText"));
+                play.Do("click BuyCashButton");
+                Assert.Equal("800", play.Text("TotalCash"));
             }
         }
 

@@ -154,13 +154,15 @@ namespace Tests
                 play.Do("click UpgradeButton", "click BoxNegative");
                 Assert.Null(play.Text("BoxTitle"));
 
-                play.Do("click UpgradeButton", "click BoxPositive");
+                play.Do("click UpgradeButton 2");
+                Assert.Equal("FireRate", play.Text("BoxTitle"));
+                play.Do("click BoxPositive");
                 Assert.Null(play.Text("BoxTitle"));
-                Assert.Equal("40", play.Text("UpgradeValue"));
+                Assert.Contains("UpgradeValue: 50", play.Screen());
                 Assert.Equal(900, Generic.Instance.Cash);
 
                 play.Restart();
-                Assert.Equal("40", play.Text("UpgradeValue"));
+                Assert.Contains("UpgradeValue: 50", play.Screen());
             }
         }
 

@@ -19,7 +19,7 @@ namespace Tests
         static Play Won()
         {
             Play play = Begin("Mission1", "SniperTutorial");
-            play.Do("shoot Enemy(Clone) 100", "wait 1", "shoot Enemy(Clone) 100", "wait 17");
+            play.Do("shoot Enemy(Clone) 100", "shoot Enemy(Clone) 100", "wait 17");
             return play;
         }
 

@@ -64,6 +64,17 @@ namespace UnityEngine
         /// <summary>Runs frames for that many seconds of real time.</summary>
         public static void Run(float seconds) { RunFrames((int)Math.Round(seconds / FrameTime)); }
 
+        /// <summary>Runs the Starts that are due, as a frame does before the player's input acts in it.</summary>
+        public static void RunStarts()
+        {
+            foreach (Component c in components.ToArray())
+                if (c is MonoBehaviour b && !b.startCalled && b.awakeCalled && Callable(b))
+                {
+                    b.startCalled = true;
+                    CallMessage(b, "Start", null);
+                }
+        }
+
         // ---------------- registry ----------------
 
         internal static void Register(GameObject go)
@@ -181,13 +192,7 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             time += FrameTime * (double)Time.timeScale;
 
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour b && !b.startCalled && b.awakeCalled && Callable(b))
-                {
-                    b.startCalled = true;
-                    CallMessage(b, "Start", null);
-                }
-
+            RunStarts();
             Physics.Contacts(contacts);
 
             foreach (Component c in components.ToArray())

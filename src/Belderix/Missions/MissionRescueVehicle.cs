@@ -25,6 +25,8 @@ namespace Belderix.Missions
         NavMeshObstacle agentObstacle;
         bool IsRescue;
         bool isHintShow;
+        /// <summary>True once the vehicle stands at its rescue point.</summary>
+        public bool IsArrived { get; private set; }
 
         [SerializeField]
         GameObject escapeHint;
@@ -56,6 +58,7 @@ namespace Belderix.Missions
             // It waits on IsReached every frame, which also turns the vehicle toward the target
             // rotation as it closes in.
             yield return new WaitUntil(() => IsReached);
+            IsArrived = true;
             indicatorPoint.SetActive(true);
             audioSource.PlayOneShot(help);
             agent.enabled = false;
