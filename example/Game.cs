@@ -133,10 +133,11 @@ namespace Example
             }
         }
 
-        static GameObject Find(string name, TextWriter output)
+        /// <summary>The active object of that name; of several, the Nth in the order screen lists them.</summary>
+        static GameObject Find(string name, TextWriter output, int index = 1)
         {
-            GameObject go = GameObject.Find(name);
-            if (go == null) output.WriteLine("nothing active is named " + name);
+            GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ElementAtOrDefault(index - 1);
+            if (go == null) output.WriteLine(index == 1 ? "nothing active is named " + name : "fewer than " + index + " active objects are named " + name);
             return go;
         }
 
@@ -149,9 +150,8 @@ namespace Example
 
         static void Click(string name, int index, TextWriter output)
         {
-            // Of several with that name, the Nth in the order screen lists them.
-            GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ElementAtOrDefault(index - 1);
-            if (go == null) { output.WriteLine(index == 1 ? "nothing active is named " + name : "fewer than " + index + " active objects are named " + name); return; }
+            GameObject go = Find(name, output, index);
+            if (go == null) return;
             Button button = go.GetComponent<Button>();
             if (button == null) output.WriteLine(name + " is not a button");
             else if (!button.interactable) output.WriteLine(name + " is locked");
