@@ -133,6 +133,27 @@ namespace Tests
         }
 
         [Fact]
+        public void HostageMissionLeftBeforeItsTimeOutEndsNoLaterMission()
+        {
+            using (Play play = new Play())
+            {
+                Begin(play, "Mission3", "M4");
+                play.Do("shoot Player 1000", "wait 14", "click FailHome");
+                PlayerPrefs.SetInt("AK47Purchased", 1);
+                play.StartMission("Mission2");
+                Play.Find<Health>("Player").Invincible = true;
+                play.Do("shoot Enemy(Clone) 100", "wait 1", "shoot Enemy(Clone) 100", "wait 1");
+                GameController.Instance.iv_Type = InventoryType.RPG;
+                play.Do("shoot Heli 100");
+                Play.Find<GamePlayUI>("Canvas").StopTimer();
+                play.Do("wait 2");
+                Assert.Null(play.Text("CompleteHeading"));
+                play.Do("wait 10");
+                Assert.Equal("Mission Complete", play.Text("CompleteHeading"));
+            }
+        }
+
+        [Fact]
         public void FriendFollowsEachWavesRouteAndWaitsAsTheRouteSays()
         {
             using (Play play = new Play())

@@ -161,7 +161,12 @@ namespace Tests
                 ui.StartTimer(1);
                 play.Do("wait 1.2");
                 Assert.Null(play.Text("TimerText"));
-                Assert.Equal(new[] { TimerState.Continue, TimerState.Stop, TimerState.Continue, TimerState.Completed }, events);
+                ui.StartTimer(5);
+                play.Do("wait 1");
+                ui.StartTimer(1);
+                play.Do("wait 1.2");
+                Assert.Equal(new[] { TimerState.Continue, TimerState.Stop, TimerState.Continue, TimerState.Completed,
+                    TimerState.Continue, TimerState.Next, TimerState.Continue, TimerState.Completed }, events);
                 GamePlayUI.TimerEvent -= onTimer;
             }
         }

@@ -262,10 +262,9 @@ namespace Belderix {
                 currentState = TimerState.Continue;
                 TimerEvent?.Invoke(currentState);
             }
-            // This StopCoroutine gets a fresh iterator, so an earlier countdown may keep running
-            // next to the new one.
-            StopCoroutine(TimeCounter());
-            StartCoroutine(TimeCounter());
+            // Started by name, so this stop ends an earlier countdown before the new one starts.
+            StopCoroutine("TimeCounter");
+            StartCoroutine("TimeCounter");
         }
 
         public void StopTimer() {

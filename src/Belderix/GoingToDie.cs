@@ -61,8 +61,9 @@ namespace Belderix {
 
         private void OnWatchVideo() {
             if (AdsManager.Instance) {
-                // Subscribes before showing the video so the callback is not missed; the handler
-                // unsubscribes itself on any result.
+                // Subscribes before showing the video so the callback is not missed, once however
+                // often the button is tapped; the handler unsubscribes itself on any result.
+                AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.ShowRewardedVideo(RewardType.InventoryItem, 200);
                 AdsManager.Instance.SetCustomEvent(GameController.Instance.missionNo, "ReviveVideoClick");

@@ -241,14 +241,21 @@ namespace UnityEngine
 
         // ---------------- coroutines ----------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, string name, object value)
+        {
+            MethodInfo m = FindMethods(owner.GetType(), name).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType) && x.GetParameters().Length == (value == null ? 0 : 1));
+            if (m == null) { Debug.LogError("Coroutine '" + name + "' couldn't be started!"); return null; }
+            return StartCoroutine(owner, (IEnumerator)m.Invoke(owner, value == null ? null : new[] { value }), name);
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name = null)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, root = routine };
+            Coroutine c = new Coroutine { owner = owner, root = routine, name = name };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);

@@ -227,10 +227,12 @@ namespace UnityEngine
         internal bool awakeCalled, enableCalled, startCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        /// <summary>Starts the named coroutine method, given value as its one parameter if not null.</summary>
+        public Coroutine StartCoroutine(string methodName, object value = null) { return Engine.StartCoroutine(this, methodName, value); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        /// <summary>Stops coroutines started by name; none are, so this stops nothing.</summary>
-        public void StopCoroutine(string methodName) { }
+        /// <summary>Stops only the coroutines started by that name.</summary>
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.name == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
@@ -343,6 +345,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
+        internal string name;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal double resumeAt;

@@ -113,9 +113,6 @@ public delegate void ButtonClick();
         RectTransform missionCallRect;
         public void ShowMissionCall(string title = "Mission Call",string description = "Attend mission and complete on time", float time = 10)
         {
-            // Stops all coroutines on this dialog, including a pending hint close, so a new call
-            // restarts the timing.
-            StopAllCoroutines();
             missionCall.headingText.text = title;
             missionCall.instructionText.text = description;
             missionCall.gameObject.SetActive(true);
@@ -126,10 +123,10 @@ public delegate void ButtonClick();
             // Slides the call panel up from 1500 units below the centre.
             missionCallRect.transform.localPosition = new Vector3(0, -1500, 0);
             LeanTween.move(missionCallRect, new Vector3(0, 0, 0), 1f).setEase(LeanTweenType.easeInOutBack);
-            // A string stop only matches coroutines started by name, and this one is started by
-            // reference, so the real cancel is StopAllCoroutines above.
+            // Started by name, so this stop cancels an earlier call's close and a new call
+            // restarts the timing; a pending hint close keeps running.
             StopCoroutine("MissionWait");
-            StartCoroutine(MissionWait(time));
+            StartCoroutine("MissionWait", time);
 
             if (AdsManager.Instance)
             {
@@ -138,13 +135,13 @@ public delegate void ButtonClick();
         }
 
         /// <summary>
-        /// Starts a zero-delay close, so the call closes on the next frame and the No event fires.
-        /// Any earlier close timer still runs.
+        /// Starts a zero-delay close in place of the earlier close timer, so the call closes on the
+        /// next frame and the No event fires.
         /// </summary>
         public void EndPhoneCall()
         {
             StopCoroutine("MissionWait");
-            StartCoroutine(MissionWait(0));
+            StartCoroutine("MissionWait", 0f);
         }
 
         IEnumerator MissionWait(float time)
@@ -167,10 +164,10 @@ public delegate void ButtonClick();
         RectTransform hintsRect;
         public void ShowHints(string title = "Hints", string description = "Attend mission and complete on time")
         {
-            // This string stop does not cancel a close started by reference, so an earlier timer
-            // can hide a newer hint before its own 10 s are up.
+            // Started by name, so this stop cancels an earlier hint's close and each hint gets its
+            // own 10 s.
             StopCoroutine("CloseHints");
-            StartCoroutine(CloseHints());
+            StartCoroutine("CloseHints");
             smallPopUp.gameObject.SetActive(true);
             smallPopUp.headingText.text = title;
             smallPopUp.instructionText.text = description;

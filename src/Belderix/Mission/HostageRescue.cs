@@ -30,7 +30,7 @@ namespace Belderix.Mission{
             // attribute limits it to 0–10.
             anim.SetFloat("Blend", animationIndex);
             // Subscribes to a static event, so it must unsubscribe when done; both end cases below
-            // do this before ending the mission.
+            // do this before ending the mission, and OnDestroy when the scene goes first.
             GamePlayUI.TimerEvent += GamePlayUI_TimerEvent;
             GameController.Instance.gameplayUI.StartTimer(rescueTime);
         }
@@ -56,6 +56,11 @@ namespace Belderix.Mission{
                 default:
                     break;
             }
+        }
+
+        void OnDestroy()
+        {
+            GamePlayUI.TimerEvent -= GamePlayUI_TimerEvent;
         }
 
         public void Rescue()

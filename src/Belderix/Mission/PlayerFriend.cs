@@ -68,8 +68,8 @@ namespace Belderix.Mission
             }
         }
         /// <summary>
-        /// Jumps to the route for the given wave. Indexes past the list are ignored, so the NPC
-        /// stays at its last stop.
+        /// Jumps to the route for the given wave. Indexes past the list, and any wave after death,
+        /// are ignored, so the NPC stays at its last stop.
         /// </summary>
         public void NextWay(int index)
         {
@@ -78,7 +78,7 @@ namespace Belderix.Mission
         }
         public void NextWay()
         {
-            if (routeIndex >= routes.Count)
+            if (routeIndex >= routes.Count || Health <= 0)
                 return;
             currentRoute = routes[routeIndex];
             // Movement() creates a new iterator, so StopCoroutine here does not stop the running

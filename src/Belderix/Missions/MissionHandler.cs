@@ -46,10 +46,11 @@ namespace Belderix.Missions
         {
             killedEnemies++;
             // Uses >= so that extra kills beyond the threshold, for example from placed sniper
-            // enemies, still advance the wave.
-            if (killedEnemies >= nextWaveCount)
+            // enemies, still advance the wave; a bomb-plant wave ends only through its timer.
+            if (killedEnemies >= nextWaveCount && waves[currentWave - 1].currentType != WaveType.BombPlant)
             {
-                if (GameController.Instance.IsTutorialCompleted)
+                // Once every wave has started there is no next point, so the mission ends.
+                if (GameController.Instance.IsTutorialCompleted || currentWave >= maxWaves)
                 {
                     ShowNext();
                 }
@@ -60,7 +61,7 @@ namespace Belderix.Missions
                     MoveToNextPoint();
                 }
             }
-            // UI is only assigned in StartGame, so a kill reported before StartGame throws here.
+            // No wave runs and UI is unassigned until StartGame, so a kill reported before it throws.
             UI.ShowEnemyKill(killedEnemies, totalEnemies);
 
             if (AchievementsManager.Instance)
@@ -84,7 +85,7 @@ namespace Belderix.Missions
             GameController.Instance.TutorialCompleted(GameTutorial.StepType.Fire);
             UI.ShowMessage("next", "move to target point", true);
             // currentWave has already been advanced by ShowNext, so this marks the next wave's
-            // point. It throws if every wave has already been started.
+            // point. EnemyKilled calls this only while a wave is still to come.
             ShowWaveIndicator(waves[currentWave].indicatorPoint);
         }
 
@@ -202,8 +203,8 @@ namespace Belderix.Missions
                 case WaveType.BombPlant:
                     parameters = new GameBox.Parameters { Title = "Bomb", TopBar = "Bomb Plant", Positive = null, Negative = null, Icon = Generic.Instance.ivDetail.getCurrentDetail(Belderix.Enum.InventoryType.Bomb).ivSprite, Detail = "Plant bomb on target point wiht in 45 seconds " };
                     GameController.Instance.gameBox.Show(parameters);
-                    // Subscribed here and removed in the handler. This wave never raises
-                    // nextWaveCount, so it can only end through a timer event, not through kills.
+                    // Subscribed here and removed in the handler or at destroy. EnemyKilled skips
+                    // this wave, so it can only end through a timer event, not through kills.
                     GamePlayUI.TimerEvent += GamePlayUI_TimerEvent;
                     UI.StartTimer(60);
                     break;
@@ -251,6 +252,13 @@ namespace Belderix.Missions
 
             RescueVehicle();
             currentWave++;
+        }
+
+        void OnDestroy()
+        {
+            // The timer event is static, so a scene left during the bomb plant must not keep this
+            // handler.
+            GamePlayUI.TimerEvent -= GamePlayUI_TimerEvent;
         }
 
         void AutoCompleteMission()

@@ -39,8 +39,9 @@ namespace Belderix.Missions
             mainCamera.gameObject.SetActive(false);
             demoCamera.gameObject.SetActive(true);
             GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Intro);
+            // Started by name, so a replay stops the earlier intro's wait.
             StopCoroutine("ActionStart");
-            StartCoroutine(ActionStart());
+            StartCoroutine("ActionStart");
         }
 
         IEnumerator ActionStart()
