@@ -261,12 +261,18 @@ namespace Belderix.Inventory
             }
         }
         /// <summary>
+        /// The delayed use still waiting, so a new one can stop it.
+        /// </summary>
+        IEnumerator directApply;
+        /// <summary>
         /// Restarts a one-second delayed use. With onlyUpdate set, the use is sent with amount 0.
         /// </summary>
         public void DirectUse(InventoryType type, float amount,bool onlyUpdate = false)
         {
-            StopCoroutine("DirectApply");
-            StartCoroutine(DirectApply(type, amount, onlyUpdate));
+            if (directApply != null)
+                StopCoroutine(directApply);
+            directApply = DirectApply(type, amount, onlyUpdate);
+            StartCoroutine(directApply);
         }
 
         IEnumerator DirectApply(InventoryType _type, float ammount, bool isUpdate)
@@ -681,10 +687,11 @@ namespace Belderix.Inventory
         {
 
             moveImage.gameObject.SetActive(true);
-            // Resetting the timer restarts the flight from startPos.
+            // Resetting the timer restarts the flight from startPos; the flight runs by name, so
+            // this stop ends an earlier one.
             animTempTime = 0;
-            StopCoroutine(IconAnimation());
-            StartCoroutine(IconAnimation());
+            StopCoroutine("IconAnimation");
+            StartCoroutine("IconAnimation");
 
 
 
@@ -702,7 +709,7 @@ namespace Belderix.Inventory
             if (!moveImage.transform.position.Equals(endPos))
             {
                 StopCoroutine(IconAnimation());
-                StartCoroutine(IconAnimation());
+                StartCoroutine("IconAnimation");
             }
             else
             {

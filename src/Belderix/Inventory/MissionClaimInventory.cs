@@ -109,9 +109,12 @@ namespace Belderix.Inventory {
         {
             if(currentDetail.IsUpgrade)
             {
+                // Rows of an item shown before are cleared first.
+                for (int i = upgradeGroup.transform.childCount - 1; i >= 0; i--)
+                    Destroy(upgradeGroup.transform.GetChild(i).gameObject);
                 foreach(Details.Upgrade _item in currentDetail.upgradeList)
                 {
-                    // Adds one row per upgrade each time this runs.
+                    // Adds one row per upgrade of this item.
                     InventoryUpgrade temp = Instantiate(upgradePrefab, upgradeGroup.transform);
                     if(temp)
                     {
@@ -130,9 +133,10 @@ namespace Belderix.Inventory {
         /// </summary>
         public void OnClaimButton()
         {
-            // Needs currentDetail and currentInventory from CheckClaimInventory. The item becomes
+            // Needs currentInventory from CheckClaimInventory. The item, if it has Details, becomes
             // owned and the claim flag is saved, so this entry is not offered again.
-            currentDetail.purchased = true;
+            if (currentDetail != null)
+                currentDetail.purchased = true;
             currentInventory.Claimed = true;
             gameObject.SetActive(false);
         }
