@@ -164,6 +164,11 @@ public class CoverSystemControl : MonoBehaviour
 				{
 					Cover = false;
 				}
+				else if(Mathf.Abs(AS_Script.Speed) > 0.9f)
+				{
+					Cover = false;
+					IsAutoCover = false;
+				}
 
 				CoverSystem();
 			}
@@ -400,7 +405,7 @@ public class CoverSystemControl : MonoBehaviour
 			anim.MatchTarget(
 							Coverhit.point,
 							new Quaternion(),
-							AvatarTarget.RightFoot,
+							AvatarTarget.LeftFoot,
 							new MatchTargetWeightMask(Vector3.one, 0),
 							m_CoverMatchTargetStart,
 							m_CoverMatchTargetStop);

@@ -44,16 +44,17 @@ public class Health : MonoBehaviour
 
     void Update()
     {
-        // Anything under 1 counts as dead, for example 0.5.
+        // Anything under 1 counts as dead, for example 0.5. An object with no Animator and no AI
+        // brain has no animation to set.
         if (health < 1.0f)
         {
             alive = false;
-            anim.SetBool("Dead", true);
+            if (anim) anim.SetBool("Dead", true);
         }
         else
         {
             alive = true;
-            anim.SetBool("Dead", false);
+            if (anim) anim.SetBool("Dead", false);
         }
 
         if (canRespawn == true)
@@ -90,12 +91,12 @@ public class Health : MonoBehaviour
                 if (health < 1.0f)
                 {
                     Belderix.GameController.Instance.WaitForMissionEnd();
-                    // The flag is true only after the low-health potion was used, so failure is
-                    // reported once, then cleared.
-                    if (isHealthReminder)
+                    // Failure is reported once a death, and the potion flag is cleared.
+                    if (!isDead)
                     {
                         // Level Failed
                         AdsManager.Instance.SetLevelFailedProblem(Generic.Instance.gameData.SelectedMission.No, "Health is Zero");
+                        isDead = true;
                         isHealthReminder = false;
                     }
 
@@ -142,7 +143,7 @@ public class Health : MonoBehaviour
     public void TakedamageReact()
     {
         // The hurt reaction is skipped while BZWep is not 0.
-        if (!Invincible && anim.GetFloat("BZWep") == 0)
+        if (!Invincible && anim && anim.GetFloat("BZWep") == 0)
         {
             anim.SetTrigger("Hurt");
         }
@@ -151,7 +152,8 @@ public class Health : MonoBehaviour
     public void Respawn()
     {
         alive = true;
-        anim.SetTrigger("Reset");
+        isDead = false;
+        if (anim) anim.SetTrigger("Reset");
         health = maxHealth;
     }
 

@@ -49,11 +49,12 @@ public class MysteryBox : MonoBehaviour
         }
     }
     /// <summary>
-    /// Unlike the trigger path, this does not set rewardReceived, so calling it also lets a later
-    /// trigger contact open the box a second time.
+    /// Like the trigger path, this sets rewardReceived, so a later trigger contact does not open
+    /// the box a second time.
     /// </summary>
     public void OpenBox()
     {
+        rewardReceived = true;
         StartCoroutine(OpenMysteryBox());
     }
 

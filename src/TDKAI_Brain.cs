@@ -198,7 +198,9 @@ public class TDKAI_Brain : MonoBehaviour
             {
                 print("Robin Here");
                 isDeathDone = true;
-                GameController.Instance.missionHandler.EnemyKilled();
+                // As in Start, a scene without a mission handler counts no kill.
+                if (GameController.Instance.missionHandler != null)
+                    GameController.Instance.missionHandler.EnemyKilled();
                 // Pickups drop and the object is removed 5 seconds after death.
                 Invoke("OnDeath",5);
             }
@@ -216,8 +218,8 @@ public class TDKAI_Brain : MonoBehaviour
     void ChangePosition()
     {
         // Without a target, the enemy waits wayPointCoverTime seconds (5 by default) within 0.5
-        // units of its point before moving on.
-        if(Target == null && !fireMode && Agent.remainingDistance < 0.5f)
+        // units past its stopping distance from its point before moving on.
+        if(Target == null && !fireMode && Agent.remainingDistance < Agent.stoppingDistance + 0.5f)
         {
             coverTimer += Time.deltaTime;
             if(coverTimer >= wayPointCoverTime)
@@ -230,6 +232,11 @@ public class TDKAI_Brain : MonoBehaviour
             // While firing at the player, the destination becomes the enemy's own transform, so it
             // holds its spot and shoots instead of closing in.
             waypoint = transform;
+        }
+        else if(Target != null && waypoint == transform && !fireMode)
+        {
+            // Out of shooting range again, it goes back to chasing the player.
+            waypoint = Target;
         }
     }
     public void SetWayPoint()
@@ -292,14 +299,15 @@ public class TDKAI_Brain : MonoBehaviour
         randDirection += origin;
         NavMeshHit navHit;
 
-        NavMesh.SamplePosition(randDirection, out navHit, dist, layermask);
-
-        // If SamplePosition finds no NavMesh point, navHit holds its default, so the result may
-        // not be a reachable spot.
+        // If SamplePosition finds no NavMesh point, the enemy stays where it is.
+        if (!NavMesh.SamplePosition(randDirection, out navHit, dist, layermask))
+            return origin;
         return navHit.position;
     }
     void DetectArea()
     {
+        // An enemy placed without a gun never reloads.
+        bool reloading = MyWeapon != null && MyWeapon.Setreload;
         if(canCover)
         {
             // SamplePosition needs an area mask, so the area index is turned into a single bit
@@ -308,7 +316,7 @@ public class TDKAI_Brain : MonoBehaviour
             NavMeshHit hit;
             // Crouches when within 2 units of a "Cover" area, or while not firing and not
             // reloading.
-            if(NavMesh.SamplePosition(transform.position,out hit , 2 , layer) || (!MyWeapon.Setreload && !fireMode))
+            if(NavMesh.SamplePosition(transform.position,out hit , 2 , layer) || (!reloading && !fireMode))
             {
                 crouchMode = true;
             }
@@ -318,7 +326,7 @@ public class TDKAI_Brain : MonoBehaviour
             }
         }
         else
-            crouchMode = !fireMode && !MyWeapon.Setreload ? true : false;
+            crouchMode = !fireMode && !reloading ? true : false;
     }
     void AggresiveTasks()
     {
@@ -583,7 +591,7 @@ public class TDKAI_Brain : MonoBehaviour
             if (hit.collider.gameObject.GetComponent<Hitmark>())
             {
                 GameObject hitParticleEffect = Instantiate(hitEffect, hit.point, transform.rotation) as GameObject;
-                Destroy(hitParticleEffect, missEffectDestroyTime);
+                Destroy(hitParticleEffect, hitEffectDestroyTime);
                 damage = MyWeapon.Damage;
                 hit.collider.gameObject.GetComponent<Hitmark>().ApplyDamage(damage);
             }

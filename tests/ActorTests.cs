@@ -42,6 +42,10 @@ namespace Tests
                 play.Do("wait 5");
                 Assert.Equal("M1Points0", Enemy().waypoint.name);
                 Assert.True(Play.Distance("Enemy(Clone)", "M1Points2") > 1);
+                // The script's own stopping distance halts the enemy 2 short of its point.
+                Enemy().DistanceToWaypoint = 2;
+                play.Do("wait 12");
+                Assert.Equal("M1Points1", Enemy().waypoint.name);
             }
         }
 
@@ -62,6 +66,12 @@ namespace Tests
                 Vector3 toPlayer = (At("Player") - At("Enemy(Clone)")).normalized;
                 Assert.True(Vector3.Dot(Enemy().Player.forward, toPlayer) > 0.95f);
                 Assert.Equal("0 / 2", play.Text("Kills"));
+                // An enemy set to fire holds its spot while in range and chases again once out of it.
+                Enemy().IsAlert = true;
+                play.Do("wait 1");
+                Assert.Same(Enemy().transform, Enemy().waypoint);
+                play.Do("walk RescueVehicle", "wait 1");
+                Assert.Same(GameController.Instance.mainPlayer.transform, Enemy().waypoint);
             }
         }
 
