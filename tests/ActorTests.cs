@@ -155,8 +155,7 @@ namespace Tests
                 play.Do("shoot Enemy(Clone) 100", "wait 1", "shoot Enemy(Clone) 100", "wait 1");
                 GameController.Instance.iv_Type = InventoryType.RPG;
                 play.Do("shoot Heli 100");
-                Play.Find<GamePlayUI>("Canvas").StopTimer();
-                play.Do("wait 2");
+                play.Do("shoot Enemy(Clone) 100", "wait 2");
                 Assert.Null(play.Text("CompleteHeading"));
                 play.Do("wait 10");
                 Assert.Equal("Mission Complete", play.Text("CompleteHeading"));

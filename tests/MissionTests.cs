@@ -116,13 +116,11 @@ namespace Tests
                 play.Do("shoot Heli 100");
                 Assert.Equal("3 / 3", play.Text("Kills"));
                 Assert.Equal("Bomb Plant", play.Text("BoxTopBar"));
-                play.Do("shoot Enemy(Clone) 100");
-                Assert.Equal("4 / 3", play.Text("Kills"));
                 play.Do("wait 0.5");
                 Assert.Equal("00 : 59", play.Text("TimerText"));
                 play.Do("wait 30");
                 Assert.Equal("00 : 29", play.Text("TimerText"));
-                if (planted) Play.Find<GamePlayUI>("Canvas").StopTimer();
+                if (planted) play.Do("shoot Enemy(Clone) 100");
                 play.Do("wait 9");
                 Assert.NotEqual("Well Done", play.Text("MessageTitle"));
                 Assert.True(Play.Distance("RescueVehicle", "VehicleStart") > 1);

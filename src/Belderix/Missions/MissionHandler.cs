@@ -46,11 +46,16 @@ namespace Belderix.Missions
         {
             killedEnemies++;
             // Uses >= so that extra kills beyond the threshold, for example from placed sniper
-            // enemies, still advance the wave; a bomb-plant wave ends only through its timer.
-            if (killedEnemies >= nextWaveCount && waves[currentWave - 1].currentType != WaveType.BombPlant)
+            // enemies, still advance the wave. A bomb-plant wave is ended through its timer: the
+            // kill stops it, and the timer's Stop event moves on to the next wave.
+            if (killedEnemies >= nextWaveCount)
             {
+                if (waves[currentWave - 1].currentType == WaveType.BombPlant)
+                {
+                    UI.StopTimer();
+                }
                 // Once every wave has started there is no next point, so the mission ends.
-                if (GameController.Instance.IsTutorialCompleted || currentWave >= maxWaves)
+                else if (GameController.Instance.IsTutorialCompleted || currentWave >= maxWaves)
                 {
                     ShowNext();
                 }
@@ -203,8 +208,9 @@ namespace Belderix.Missions
                 case WaveType.BombPlant:
                     parameters = new GameBox.Parameters { Title = "Bomb", TopBar = "Bomb Plant", Positive = null, Negative = null, Icon = Generic.Instance.ivDetail.getCurrentDetail(Belderix.Enum.InventoryType.Bomb).ivSprite, Detail = "Plant bomb on target point wiht in 45 seconds " };
                     GameController.Instance.gameBox.Show(parameters);
-                    // Subscribed here and removed in the handler or at destroy. EnemyKilled skips
-                    // this wave, so it can only end through a timer event, not through kills.
+                    // Subscribed here and removed in the handler or at destroy. The wave ends
+                    // through a timer event: a kill at the running total stops the timer (Stop,
+                    // next wave), and a time-out (Completed) fails the mission.
                     GamePlayUI.TimerEvent += GamePlayUI_TimerEvent;
                     UI.StartTimer(60);
                     break;
