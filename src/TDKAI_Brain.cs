@@ -572,13 +572,13 @@ public class TDKAI_Brain : MonoBehaviour
     }
     void firing()
     {
-        GameObject flash = Instantiate(MuzzleFlash, MyWeapon.bulletspawn.position, MyWeapon.bulletspawn.rotation) as GameObject;
+        GameObject flash = Instantiate(MuzzleFlash, MyWeapon.bulletspawn.position, MyWeapon.bulletspawn.rotation);
         Destroy(flash, missEffectDestroyTime);
         Ray ray = new Ray(MyWeapon.bulletspawn.position, MyWeapon.bulletspawn.forward);
         RaycastHit hit;
 
         // Only layers in hitMask can be hit, out to 1000 units.
-        if (Physics.Raycast(ray, out hit , 1000 , (int)hitMask))
+        if (Physics.Raycast(ray, out hit , 1000 , hitMask))
         {
             print("Enemy Hit :" + hit.collider.name);
             // A CarHealth hit takes damage too, and the checks below still run, so effects and
@@ -590,7 +590,7 @@ public class TDKAI_Brain : MonoBehaviour
             }
             if (hit.collider.gameObject.GetComponent<Hitmark>())
             {
-                GameObject hitParticleEffect = Instantiate(hitEffect, hit.point, transform.rotation) as GameObject;
+                GameObject hitParticleEffect = Instantiate(hitEffect, hit.point, transform.rotation);
                 Destroy(hitParticleEffect, hitEffectDestroyTime);
                 damage = MyWeapon.Damage;
                 hit.collider.gameObject.GetComponent<Hitmark>().ApplyDamage(damage);
@@ -607,39 +607,39 @@ public class TDKAI_Brain : MonoBehaviour
                 if (!hit.collider.GetComponent<SurfaceType>())
                 {
                     // Effects sit 0.01 along the normal so they do not clip into the surface.
-                    GameObject hitParticleEffect = Instantiate(missEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                    GameObject hitParticleEffect = Instantiate(missEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                     Destroy(hitParticleEffect, missEffectDestroyTime);
                 }
                 else
                 {
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.brick)
                     {
-                        GameObject hitParticleEffect = Instantiate(BrickEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                        GameObject hitParticleEffect = Instantiate(BrickEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                         Destroy(hitParticleEffect, missEffectDestroyTime);
                     }
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.metal)
                     {
-                        GameObject hitParticleEffect = Instantiate(MetalEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                        GameObject hitParticleEffect = Instantiate(MetalEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                         Destroy(hitParticleEffect, missEffectDestroyTime);
                     }
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.wood)
                     {
-                        GameObject hitParticleEffect = Instantiate(woodEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                        GameObject hitParticleEffect = Instantiate(woodEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                         Destroy(hitParticleEffect, missEffectDestroyTime);
                     }
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.water)
                     {
-                        GameObject hitParticleEffect = Instantiate(waterEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                        GameObject hitParticleEffect = Instantiate(waterEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                         Destroy(hitParticleEffect, missEffectDestroyTime);
                     }
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.glass)
                     {
-                        GameObject hitParticleEffect = Instantiate(glassEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                        GameObject hitParticleEffect = Instantiate(glassEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                         Destroy(hitParticleEffect, missEffectDestroyTime);
                     }
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.dirt)
                     {
-                        GameObject hitParticleEffect = Instantiate(dirtEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+                        GameObject hitParticleEffect = Instantiate(dirtEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
                         Destroy(hitParticleEffect, missEffectDestroyTime);
                     }
                 }

@@ -95,11 +95,6 @@ namespace Belderix
         internal GameTutorial gameTutorial;
         internal Greyman.OffScreenIndicator offScreenIndicator;
 
-        public GameController()
-        {
-
-        }
-
         /// <summary>
         /// Finds the controller in the scene on first use and caches it; this is null if none
         /// exists.
@@ -110,7 +105,7 @@ namespace Belderix
             {
                 if (!_instance)
                 {
-                    _instance = FindObjectOfType<GameController>() as GameController;
+                    _instance = FindObjectOfType<GameController>();
                 }
                 return _instance;
             }

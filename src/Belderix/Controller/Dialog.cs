@@ -36,7 +36,7 @@ public delegate void ButtonClick();
             {
                 if (!_instance)
                 {
-                    _instance = FindObjectOfType<Dialog>() as Dialog;
+                    _instance = FindObjectOfType<Dialog>();
                 }
                 return _instance;
             }

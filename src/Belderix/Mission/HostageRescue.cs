@@ -80,7 +80,7 @@ namespace Belderix.Mission{
 
             // Detaches from the parent so the agent moves on its own and is unaffected when the
             // old parent moves or is disabled.
-            transform.gameObject.transform.parent = null;
+            transform.parent = null;
             // With no targetPoint the timer is never stopped, so the mission can still fail on
             // time-out after the rescue.
             if (targetPoint != null)

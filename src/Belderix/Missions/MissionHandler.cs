@@ -324,7 +324,7 @@ namespace Belderix.Missions
             // as the wave has enemies.
             for (int i = 0; i < waves[currentWave].waveEnemies.Count; i++)
             {
-                GameObject enemy = Instantiate(waves[currentWave].waveEnemies[i].enemyPrefab, waves[currentWave].waveEnemies[i].spawnPoint.position, Quaternion.identity) as GameObject;
+                GameObject enemy = Instantiate(waves[currentWave].waveEnemies[i].enemyPrefab, waves[currentWave].waveEnemies[i].spawnPoint.position, Quaternion.identity);
                 enemy.GetComponent<TDKAI_Brain>().waypoint = waves[currentWave].wayPointParent.GetChild(i);
                 enemy.GetComponent<TDKAI_Brain>().waypointParent = waves[currentWave].wayPointParent;
                 enemy.GetComponent<TDKAI_Brain>().SetWaypointIndex(i);
@@ -347,7 +347,7 @@ namespace Belderix.Missions
 
             Vector3 pos = camera.GetChild(0).position;
             Quaternion rot = camera.GetChild(0).rotation;
-            camera.transform.localEulerAngles = Vector3.zero;
+            camera.localEulerAngles = Vector3.zero;
             camera.GetChild(0).position = pos;
             camera.GetChild(0).rotation = rot;
         }
