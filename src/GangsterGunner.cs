@@ -142,15 +142,12 @@ public class GangsterGunner : MonoBehaviour
             bulletspawn.LookAt(target.position + target.up);
             bulletRotation = bulletspawn.transform.localEulerAngles;
         }
-        Vector3 v = Vector3.zero;
-        float x = 0;
-        x = Random.Range(-spreadRange, spreadRange);
-        v.x = x;
-        x = Random.Range(-spreadRange, spreadRange);
-        v.y = x;
+        Vector3 spread = Vector3.zero;
+        spread.x = Random.Range(-spreadRange, spreadRange);
+        spread.y = Random.Range(-spreadRange, spreadRange);
         // Each shot tilts up to spreadRange degrees on the local x and y axes, e.g. spreadRange 3
         // gives up to 3 degrees off aim each way.
-        bulletspawn.transform.localEulerAngles = bulletRotation + v;
+        bulletspawn.transform.localEulerAngles = bulletRotation + spread;
     }
 
     public delegate void Gunner();

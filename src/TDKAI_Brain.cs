@@ -651,8 +651,7 @@ public class TDKAI_Brain : MonoBehaviour
         // IsCalled makes alerting happen once; later calls do nothing.
         if (IsCalled)
             return;
-        GameObject target = GameController.Instance.mainPlayer;
-        Target = target.transform;
+        Target = GameController.Instance.mainPlayer.transform;
         waypoint = Target;
         IsCalled = true;
         // Alerted enemies run at 7, overwriting the RunSpeed set in the inspector.

@@ -29,9 +29,7 @@ namespace Belderix
         {
             vehicleList = new List<Detail>();
             // Starts the SKU list with the remove-ads product.
-            List<string> _skus = new List<string>();
-            _skus.Add("remove_ads");
-            gameSKU = _skus;
+            gameSKU = new List<string> { "remove_ads" };
         }
 
        

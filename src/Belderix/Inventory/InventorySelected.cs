@@ -111,9 +111,8 @@ namespace Belderix.Inventory
         }
         void BuyWithCash()
         {
-            int tempCash = Generic.Instance.Cash;
             // With too little cash only the button text changes; nothing is deducted or purchased.
-            if (tempCash < itemDetail.priceInCash)
+            if (Generic.Instance.Cash < itemDetail.priceInCash)
             {
                 buyCashText.text = "Not Enough Cash";
             }

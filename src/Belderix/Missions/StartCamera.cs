@@ -31,9 +31,9 @@ namespace Belderix.Missions
 
         public void Action()
         {
-            IsControlSwitch = false;
             // Both flags are reset to false, so Action can replay the intro.
-            IsReached = IsControlSwitch;
+            IsControlSwitch = false;
+            IsReached = false;
             demoCamera.transform.position = startPoint.position;
             demoCamera.transform.localRotation = startPoint.localRotation;
             mainCamera.gameObject.SetActive(false);
