@@ -12,7 +12,7 @@ public class CoverSystemControl : MonoBehaviour
 	AnimStates AS_Script;
 	AnimatorStateInfo stateInfo;
 
-	bool CoverDhukse;
+	bool CoverEntered;
 
 	public LayerMask CastLayer;
 
@@ -98,17 +98,17 @@ public class CoverSystemControl : MonoBehaviour
 				CoverFull = false;
 			}
 
-			// CoverDhukse latches so StartCover fires once per entry and ExitCover once per exit.
-			if (Cover && !CoverDhukse)
+			// CoverEntered latches so StartCover fires once per entry and ExitCover once per exit.
+			if (Cover && !CoverEntered)
 			{
-				CoverDhukse = true;
+				CoverEntered = true;
 				anim.SetTrigger("StartCover");
 			}
 
 			// The latch clears even when ExitCover is skipped because ParkourState is 0.1 or more.
-			if (!Cover && CoverDhukse)
+			if (!Cover && CoverEntered)
 			{
-				CoverDhukse = false;
+				CoverEntered = false;
 				if (anim.GetFloat("ParkourState") < 0.1)
 				{
 					anim.SetTrigger("ExitCover");
@@ -177,16 +177,16 @@ public class CoverSystemControl : MonoBehaviour
 				CoverFull = false;
 			}
 
-			if (Cover && !CoverDhukse)
+			if (Cover && !CoverEntered)
 			{
-				CoverDhukse = true;
+				CoverEntered = true;
 				// AllBuffered makes Photon replay the trigger to players who join later.
 				GetComponent<PhotonView>().RPC("SlideToCover", PhotonTargets.AllBuffered);
 			}
 
-			if (!Cover && CoverDhukse)
+			if (!Cover && CoverEntered)
 			{
-				CoverDhukse = false;
+				CoverEntered = false;
 				if (anim.GetFloat("ParkourState") < 0.1)
 				{
 					GetComponent<PhotonView>().RPC("GetOutOfCover", PhotonTargets.AllBuffered);

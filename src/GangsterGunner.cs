@@ -105,9 +105,9 @@ public class GangsterGunner : MonoBehaviour
         {
             BulletSpread();
             tempTime = Time.time + fireRate;
-            GameObject B = Instantiate(bullet, bulletspawn.position, bulletspawn.rotation);
+            GameObject firedBullet = Instantiate(bullet, bulletspawn.position, bulletspawn.rotation);
             
-            Destroy(B,destroyTime);
+            Destroy(firedBullet,destroyTime);
 
             ray = new Ray(bulletspawn.position, bulletspawn.forward);
             audioSource.PlayOneShot(fireSound);
@@ -119,8 +119,8 @@ public class GangsterGunner : MonoBehaviour
                 // only log.
                 if (hit.collider.gameObject.GetComponent<Hitmark>())
                 {
-                    GameObject E = Instantiate(hitEffect, hit.point, transform.rotation);
-                    Destroy(E, destroyTime);
+                    GameObject effect = Instantiate(hitEffect, hit.point, transform.rotation);
+                    Destroy(effect, destroyTime);
 
                     hit.collider.gameObject.GetComponent<Hitmark>().ApplyDamage(damage);
                 }

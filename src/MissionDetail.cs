@@ -40,10 +40,10 @@ public class MissionDetail : MonoBehaviour
 
     private void OnEnable()
     {
-        var UnlockedMission = Generic.Instance.gameData.UnlockedMission;
+        var unlockedMission = Generic.Instance.gameData.UnlockedMission;
         // A mission is unlocked when its number is at most the unlocked count, so with count 3,
         // missions 1 to 3 open and 4 stays locked.
-        mission.IsUnLocked = UnlockedMission >= mission.No ? true : false;
+        mission.IsUnLocked = unlockedMission >= mission.No ? true : false;
 
         titleText.text = mission.Title + " " + mission.No.ToString();
         detailText.text = mission.Detail;
@@ -56,12 +56,12 @@ public class MissionDetail : MonoBehaviour
         lockImage.gameObject.SetActive(!mission.IsUnLocked);
         // Only the newest unlocked mission gets the selected sprite and full scale. Every other
         // card is shown at 0.85.
-        Selector.sprite = UnlockedMission == mission.No? selected : unSelected;
-        transform.localScale = UnlockedMission == mission.No? Vector3.one : new Vector3(0.85f, 0.85f, 0.85f);
+        Selector.sprite = unlockedMission == mission.No? selected : unSelected;
+        transform.localScale = unlockedMission == mission.No? Vector3.one : new Vector3(0.85f, 0.85f, 0.85f);
         GetComponent<Button>().interactable = mission.IsUnLocked;
 
         // The fill runs only on cards below the newest unlocked mission.
-        if (filler != null && UnlockedMission > mission.No)
+        if (filler != null && unlockedMission > mission.No)
         {
             StopCoroutine(Filler());
             StartCoroutine(Filler());

@@ -132,12 +132,12 @@ public class TDKAI_Brain : MonoBehaviour
     }
     void Update()
     {
-        // FunctionZone1 runs before FunctionZone2, so direction and rotation angle are worked out
+        // UpdateBrain runs before UpdateDirection, so direction and rotation angle are worked out
         // a second time after movement for the same frame.
-        FunctionZone1();
-        FunctionZone2();
+        UpdateBrain();
+        UpdateDirection();
     }
-    void FunctionZone2()
+    void UpdateDirection()
     {
         if (GetComponent<Health>().alive)
         {
@@ -145,7 +145,7 @@ public class TDKAI_Brain : MonoBehaviour
             DetectRotationAngle();
         }
     }
-    void FunctionZone1()
+    void UpdateBrain()
     {
         if (health.alive)
         {

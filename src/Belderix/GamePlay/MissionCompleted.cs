@@ -139,8 +139,8 @@ namespace Belderix.GamePlay {
             StopCoroutine(SetDetail());
         }
 
-        void AnimatedData(Text tempTex, float _min, float _max) {
-            showText = tempTex;
+        void AnimatedData(Text text, float _min, float _max) {
+            showText = text;
             minNumber = _min;
             maxNumber = _max;
         }
@@ -192,11 +192,11 @@ namespace Belderix.GamePlay {
                 Icon = doubleReward.transform.GetChild(0).GetComponent<Image>().sprite,
                 Detail = "click on Yes button to Watch video and double your Mission  reward "
             };
-            EventRegistor(true);
+            EventRegister(true);
             GameController.Instance.gameBox.Show(_parameters);
             AdsManager.Instance.SetCustomEvent(currentMission.No,"DoubleRewardClick");
         }
-        void EventRegistor(bool value) {
+        void EventRegister(bool value) {
             if (value) {
                 GameBox.ExitClick += GameBox_ExitClick;
                 GameBox.PositiveClick += GameBox_PositiveClick;
@@ -210,7 +210,7 @@ namespace Belderix.GamePlay {
             }
         }
         private void GameBox_NegativeClick() {
-            EventRegistor(false);
+            EventRegister(false);
         }
 
         private void GameBox_PositiveClick() {            
@@ -235,7 +235,7 @@ namespace Belderix.GamePlay {
         }
 
         private void GameBox_ExitClick() {
-            EventRegistor(false);
+            EventRegister(false);
         }
 
     }

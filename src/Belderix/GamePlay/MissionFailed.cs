@@ -101,8 +101,8 @@ namespace Belderix.GamePlay {
             StopCoroutine(SetDetail());
         }
 
-        void AnimatedData(Text tempTex, float _min, float _max) {
-            showText = tempTex;
+        void AnimatedData(Text text, float _min, float _max) {
+            showText = text;
             minNumber = _min;
             maxNumber = _max;
         }

@@ -520,19 +520,19 @@ namespace Belderix.Inventory
             if (quickItemList.Count >= maxQuickLenght)
             {
                 print("i am here");
-                InventoryItem t1_Item = quickItemList[maxQuickLenght - 1];
-                quickItemList.Remove(t1_Item);
-                Destroy(t1_Item.gameObject);
+                InventoryItem t_OldItem = quickItemList[maxQuickLenght - 1];
+                quickItemList.Remove(t_OldItem);
+                Destroy(t_OldItem.gameObject);
             }
             GameObject item = Instantiate(quickItemPrefab, quickCanvasTransform);
-            InventoryItem t_Item1 = item.GetComponent<InventoryItem>();
+            InventoryItem t_NewItem = item.GetComponent<InventoryItem>();
 
-            if (t_Item1)
+            if (t_NewItem)
             {
-                t_Item1.SetDetail(inventoryDetail.getCurrentDetail(type));
+                t_NewItem.SetDetail(inventoryDetail.getCurrentDetail(type));
                 // New entries display first even though they are appended last in the list.
-                t_Item1.transform.SetAsFirstSibling();
-                quickItemList.Add(t_Item1);
+                t_NewItem.transform.SetAsFirstSibling();
+                quickItemList.Add(t_NewItem);
                 if (playerUI == null)
                 {
                     // playerUI is fetched from the main player on the first new slot.
@@ -542,13 +542,13 @@ namespace Belderix.Inventory
                 {
                     // Only a selected slot changes the active weapon and the ammo labels.
                     GameController.Instance.iv_Type = type;
-                    playerUI.Ammo = t_Item1.GetAmountText;
-                    playerUI.Magazine = t_Item1.GetAmountTitleText;
+                    playerUI.Ammo = t_NewItem.GetAmountText;
+                    playerUI.Magazine = t_NewItem.GetAmountTitleText;
                 }
                 else
                 {
-                    t_Item1.GetAmountTitleText.text = "10";
-                    t_Item1.GetAmountTitleText.text = "1";
+                    t_NewItem.GetAmountTitleText.text = "10";
+                    t_NewItem.GetAmountTitleText.text = "1";
                 }
             }
         }

@@ -59,8 +59,8 @@ namespace Belderix.Inventory
         void OnItemClick()
         {
             // Subscribes to the shared static GameBox events. Every path that closes the dialog
-            // must call EventRegistor(false).
-            EventRegistor(true);
+            // must call EventRegister(false).
+            EventRegister(true);
             parameters = new GameBox.Parameters()
             {
                 Title = upgradeItem.type.ToString(),
@@ -75,7 +75,7 @@ namespace Belderix.Inventory
 
         private void GameBox_NegativeClick()
         {
-            EventRegistor(false);
+            EventRegister(false);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Belderix.Inventory
                 Generic.Instance.Cash = -upgradeItem.getUpgradePrice;
                 upgradeItem.Next(ivType);
                 SetDetail();
-                EventRegistor(false);
+                EventRegister(false);
 
             }
             else
@@ -103,11 +103,11 @@ namespace Belderix.Inventory
 
         private void GameBox_ExitClick()
         {
-            EventRegistor(false);
+            EventRegister(false);
 
         }
 
-        private void EventRegistor(bool value)
+        private void EventRegister(bool value)
         {
             if (value)
             {

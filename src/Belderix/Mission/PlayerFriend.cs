@@ -108,7 +108,7 @@ namespace Belderix.Mission
             {
                 return true;
             }
-            SetDistance();
+            TurnCanvasToPlayer();
             return false;
         }
 
@@ -168,7 +168,7 @@ namespace Belderix.Mission
             }
         }
 
-        void SetDistance()
+        void TurnCanvasToPlayer()
         {
             if (mainPlayer != null)
             {

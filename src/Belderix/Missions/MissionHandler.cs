@@ -74,7 +74,7 @@ namespace Belderix.Missions
                 AchievementsManager.Instance.UpdateAchievements(Type.EnemyKill, 1);
             }
             // Every kill puts all registered enemies that are not yet alert into the alert state.
-            AlertFirends();
+            AlertFriends();
         }
 
         public int KillCount
@@ -359,7 +359,7 @@ namespace Belderix.Missions
 
 
 
-        void AlertFirends()
+        void AlertFriends()
         {
             foreach (TDKAI_Brain bot in AIList)
             {
