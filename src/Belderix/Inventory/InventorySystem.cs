@@ -603,7 +603,7 @@ namespace Belderix.Inventory
             }
         }
         /// <summary>
-        /// 具有购买或领取的物品
+        /// Checks the mission's gun: purchased or picked, or to be bought.
         /// </summary>
         public void PurchaseRequired()
         {
